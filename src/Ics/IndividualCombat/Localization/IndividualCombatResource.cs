@@ -1,0 +1,3 @@
+namespace Zalvotia.Ics.IndividualCombat.Localization;
+
+public class IndividualCombatResource;
