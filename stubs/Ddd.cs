@@ -57,12 +57,12 @@ namespace Volo.Abp.Domain.Repositories
 
         public Task<List<T>> ToListAsync<T>(IQueryable<T> queryable) => Task.FromResult(queryable.ToList());
 
-        public Task<IQueryable<TEntity>> GetQueryableAsync()
-        {
-            lock (_entities) return Task.FromResult(_entities.ToList().AsQueryable());
-        }
+        public async Task<IQueryable<TEntity>> GetQueryableAsync() => (await GetListAsync()).AsQueryable();
 
-        public async Task<List<TEntity>> GetListAsync() => (await GetQueryableAsync()).ToList();
+        public Task<List<TEntity>> GetListAsync()
+        {
+            lock (_entities) return Task.FromResult(_entities.ToList());
+        }
 
         public Task<TEntity> GetAsync(TKey id)
         {
