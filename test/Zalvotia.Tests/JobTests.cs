@@ -12,7 +12,6 @@ using Zalvotia.Ics.IndividualCombat.Records.Dtos;
 
 namespace Zalvotia.Tests;
 
-// Each test starts its own application from the Highway module, as the host does.
 public class JobTests : IDisposable
 {
     private const string AccountPermission = "IndividualCombat.IndividualCombatAccount";

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.Extensions.Logging;
 using Zalvotia.Ics.IndividualCombat.Accounts;
 using TimServerSDK;
 using TimServerSDK.Friends.Dtos;
@@ -24,13 +25,16 @@ public class
 {
     private readonly IIndividualCombatAccountRepository _repository;
     private readonly ITimServerApi _timServerApi;
+    private readonly ILogger _logger;
 
     public IndividualCombatAccountChangingLocalEventHandler(
         IIndividualCombatAccountRepository repository,
-        ITimServerApi timServerApi)
+        ITimServerApi timServerApi,
+        ILogger<IndividualCombatAccountChangingLocalEventHandler> logger)
     {
         _repository = repository;
         _timServerApi = timServerApi;
+        _logger = logger;
     }
 
     /// <summary>
@@ -43,12 +47,13 @@ public class
 
         try
         {
-            // Any error from registering the account is swallowed, so the contact step below still
-            // runs even if the import failed.
+            // An error from registering the account is logged, and the contact step below is skipped.
             await _timServerApi.AccountApi.ImportAsync(entity.Account, entity.Name, entity.ImIcon);
         }
         catch (Exception e)
         {
+            _logger.LogException(e);
+            return;
         }
 
         try
@@ -72,6 +77,7 @@ public class
         }
         catch (Exception e)
         {
+            _logger.LogException(e);
         }
     }
 
@@ -102,6 +108,7 @@ public class
         }
         catch (Exception e)
         {
+            _logger.LogException(e);
         }
     }
 
@@ -131,6 +138,7 @@ public class
         }
         catch (Exception e)
         {
+            _logger.LogException(e);
         }
     }
 }
